@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Security.Claims;
 using System.Text.Json;
-using Melrinix.X.Auth.Contracts;
 
 namespace Melrinix.X.Auth.Contracts.Example
 {
